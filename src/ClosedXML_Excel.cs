@@ -1,4 +1,4 @@
-using Progetto.ContentManagementShuttle;
+using Bentley.OpenRoads.ContentManagementShuttle;
 
 namespace Features_ImportExport_Excel
 {
