@@ -546,10 +546,8 @@ namespace Features_ImportExport_Excel
                         LinearTemplateFeatureDefinition lfd = (LinearTemplateFeatureDefinition)fd.ApplicationFeatureDefinitions.Item;
                         Row = (LinearTemplateWks.LastRowUsed()?.RowNumber() ?? 0) + 1;
                         SaveBaseDefinition(ref LinearTemplateWks, Row, fd, Count);
-                        // Columns 6 and 7 both take their value from
-                        // LinearTemplateObjectSettings_EnableClipping.
                         LinearTemplateWks.Cell(Row, 6).Value = lfd.LinearTemplateObjectSettings_EnableClipping;
-                        LinearTemplateWks.Cell(Row, 7).Value = lfd.LinearTemplateObjectSettings_EnableClipping;
+                        LinearTemplateWks.Cell(Row, 7).Value = lfd.LinearTemplateObjectSettings_EnablePerpendicularTemplateDrops;
                         LinearTemplateWks.Cell(Row, 8).Value = lfd.LinearTemplateObjectSettings_ExternalControlPoints;
                         LinearTemplateWks.Cell(Row, 9).Value = lfd.LinearTemplateObjectSettings_TopMeshDisplay;
                         LinearTemplateWks.Cell(Row, 11).Value = lfd.LinearTemplateObjectSettings_BottomMeshDisplay;
@@ -840,9 +838,6 @@ namespace Features_ImportExport_Excel
                         // Column 11 is labelled Branches_MinimumBendingRadius and is filled from
                         // ECBaseTurnout_MininumBendingRadius, spelled as the property is.
                         worksheet.Cell(Row, 11).Value = tfd.ECBaseTurnout_MininumBendingRadius;
-                        // If there are no branches, only the turnout-level columns 6 to 11 are
-                        // written and SaveBaseDefinition is not called, so columns 1 to 5 stay
-                        // empty for this turnout.
                         if (tfd.Bentley_Civil__Model_Rail_ContentManagementRailBaseTurnoutSettings__Branch != null)
                         {
                             // i starts at -1 so the first branch is labelled Branch(0). Labels are
@@ -892,6 +887,11 @@ namespace Features_ImportExport_Excel
                                     Row++;
                                 }
                             }
+                        }
+                        else
+                        {
+                            SaveBaseDefinition(ref worksheet, Row, fd, Count);
+                            Row++;
                         }
                     }
                     else if (fd.ApplicationFeatureDefinitions.Item.GetType() == typeof(CrossingFeatureDefinition))
@@ -1061,28 +1061,26 @@ namespace Features_ImportExport_Excel
                     CorridorWks.Range(2, 11, CorridorWks.RowsUsed(false).Count(), 11).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                     CorridorWks.Range(2, 12, CorridorWks.RowsUsed(false).Count(), 12).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                     CorridorWks.Range(2, 13, CorridorWks.RowsUsed(false).Count(), 13).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
-                    // Columns 15 and 17 on the Corridor sheet get the TRUE/FALSE list, and so do
-                    // columns 23 and 26.
-                    CorridorWks.Range(2, 15, CorridorWks.RowsUsed(false).Count(), 15).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
-                    CorridorWks.Range(2, 17, CorridorWks.RowsUsed(false).Count(), 17).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
+                    CorridorWks.Range(2, 14, CorridorWks.RowsUsed(false).Count(), 14).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
+                    CorridorWks.Range(2, 16, CorridorWks.RowsUsed(false).Count(), 16).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                     CorridorWks.Range(2, 18, CorridorWks.RowsUsed(false).Count(), 18).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                     CorridorWks.Range(2, 19, CorridorWks.RowsUsed(false).Count(), 19).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                     CorridorWks.Range(2, 20, CorridorWks.RowsUsed(false).Count(), 20).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
-                    CorridorWks.Range(2, 23, CorridorWks.RowsUsed(false).Count(), 23).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
-                    CorridorWks.Range(2, 26, CorridorWks.RowsUsed(false).Count(), 26).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
+                    CorridorWks.Range(2, 21, CorridorWks.RowsUsed(false).Count(), 21).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
+                    CorridorWks.Range(2, 24, CorridorWks.RowsUsed(false).Count(), 24).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                 }
                 if (LinearTemplateWks.RowsUsed(false).Count() > 1)
                 {
                     LinearTemplateWks.Range(2, 6, LinearTemplateWks.RowsUsed(false).Count(), 6).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                     LinearTemplateWks.Range(2, 7, LinearTemplateWks.RowsUsed(false).Count(), 7).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                     LinearTemplateWks.Range(2, 8, LinearTemplateWks.RowsUsed(false).Count(), 8).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
-                    LinearTemplateWks.Range(2, 10, LinearTemplateWks.RowsUsed(false).Count(), 10).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
-                    LinearTemplateWks.Range(2, 12, LinearTemplateWks.RowsUsed(false).Count(), 12).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
+                    LinearTemplateWks.Range(2, 9, LinearTemplateWks.RowsUsed(false).Count(), 9).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
+                    LinearTemplateWks.Range(2, 11, LinearTemplateWks.RowsUsed(false).Count(), 11).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                     LinearTemplateWks.Range(2, 13, LinearTemplateWks.RowsUsed(false).Count(), 13).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                     LinearTemplateWks.Range(2, 14, LinearTemplateWks.RowsUsed(false).Count(), 14).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                     LinearTemplateWks.Range(2, 15, LinearTemplateWks.RowsUsed(false).Count(), 15).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
-                    LinearTemplateWks.Range(2, 18, LinearTemplateWks.RowsUsed(false).Count(), 18).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
-                    LinearTemplateWks.Range(2, 21, LinearTemplateWks.RowsUsed(false).Count(), 21).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
+                    LinearTemplateWks.Range(2, 16, LinearTemplateWks.RowsUsed(false).Count(), 16).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
+                    LinearTemplateWks.Range(2, 19, LinearTemplateWks.RowsUsed(false).Count(), 19).SetDataValidation().List(ToolWks.Range(1, 1, 2, 1), true);
                 }
                 if (SurfaceTemplateWks.RowsUsed(false).Count() > 1)
                 {

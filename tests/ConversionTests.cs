@@ -64,9 +64,37 @@ public class ConversionTests : IDisposable
             Assert.Equal("Soft Breakline", workbook.Worksheet("Survey").Cell(2, 6).Value.ToString());
             Assert.Equal("Element(1)", workbook.Worksheet("Rail_Turnout_Simple").Cell(3, 23).Value.ToString());
             Assert.Equal("Branch(1)", workbook.Worksheet("Rail_Crossing_Diamond").Cell(3, 12).Value.ToString());
+            var linearTemplate = workbook.Worksheet("Linear Template");
+            Assert.Equal(true, linearTemplate.Cell(2, 6).Value);
+            Assert.Equal(false, linearTemplate.Cell(2, 7).Value);
+            foreach (int column in new[] { 9, 11, 16, 19 })
+                Assert.True(linearTemplate.Cell(2, column).HasDataValidation, "Linear Template column " + column);
+            foreach (int column in new[] { 10, 12, 18, 21 })
+                Assert.False(linearTemplate.Cell(2, column).HasDataValidation, "Linear Template column " + column);
+            var corridor = workbook.Worksheet("Corridor");
+            foreach (int column in new[] { 14, 16, 21, 24 })
+                Assert.True(corridor.Cell(2, column).HasDataValidation, "Corridor column " + column);
+            foreach (int column in new[] { 15, 17, 23, 26 })
+                Assert.False(corridor.Cell(2, column).HasDataValidation, "Corridor column " + column);
             var tools = workbook.Worksheet("Tools");
             Assert.Equal(XLWorksheetVisibility.Hidden, tools.Visibility);
             Assert.Equal("Soft Breakline", tools.Cell(3, 3).Value.ToString());
+        }
+    }
+
+    [Fact]
+    public void ExportDefinitions_TurnoutWithoutBranchesKeepsItsName()
+    {
+        File.WriteAllText(Temp("turnout.xml"), "<ContentManagement><FeatureDefinitions><FeatureDefinition name=\"Tu\" featurePath=\"Defs\\Rail\">"
+            + "<ApplicationFeatureDefinitions><TurnoutFeatureDefinition ECBaseTurnout_Type=\"Simple\" ECBaseTurnout_Name=\"T1\" />"
+            + "</ApplicationFeatureDefinitions></FeatureDefinition></FeatureDefinitions></ContentManagement>");
+
+        form.ExportToExcel(Temp("turnout.xml"), Temp("turnout.xlsx"));
+
+        using (var workbook = new XLWorkbook(Temp("turnout.xlsx")))
+        {
+            Assert.Equal("Tu", workbook.Worksheet("Rail_Turnout_Simple").Cell(2, 1).Value.ToString());
+            Assert.Equal("Defs\\Rail", workbook.Worksheet("Rail_Turnout_Simple").Cell(2, 2).Value.ToString());
         }
     }
 
