@@ -113,25 +113,16 @@ public class ConversionTests : IDisposable
         }
     }
 
-    [Fact]
-    public void ImportDefinitions_RoundTripGivesTheSameWorkbook()
+    [Theory]
+    [InlineData("definitions.xml", "16 Feature Definitions")]
+    [InlineData("symbologies.xml", "5 Feature Symbologies")]
+    public void Import_RoundTripGivesTheSameWorkbook(string xmlFile, string written)
     {
-        form.ExportToExcel(Data("definitions.xml"), Temp("first.xlsx"));
+        form.ExportToExcel(Data(xmlFile), Temp("first.xlsx"));
         form.ImportFromExcel(Temp("first.xlsx"), Temp("imported.xml"));
         form.ExportToExcel(Temp("imported.xml"), Temp("second.xlsx"));
 
-        Assert.Contains("16 Feature Definitions written to " + Temp("imported.xml"), form.txtStatus.Text);
-        AssertSameWorkbook(Temp("first.xlsx"), Temp("second.xlsx"));
-    }
-
-    [Fact]
-    public void ImportSymbologies_RoundTripGivesTheSameWorkbook()
-    {
-        form.ExportToExcel(Data("symbologies.xml"), Temp("first.xlsx"));
-        form.ImportFromExcel(Temp("first.xlsx"), Temp("imported.xml"));
-        form.ExportToExcel(Temp("imported.xml"), Temp("second.xlsx"));
-
-        Assert.Contains("5 Feature Symbologies written to " + Temp("imported.xml"), form.txtStatus.Text);
+        Assert.Contains(written + " written to " + Temp("imported.xml"), form.txtStatus.Text);
         AssertSameWorkbook(Temp("first.xlsx"), Temp("second.xlsx"));
     }
 
