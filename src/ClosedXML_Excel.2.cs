@@ -19,7 +19,7 @@ namespace Features_ImportExport_Excel
         /// </summary>
         public static int SaveContentToExcel(string FileName, ContentManagement Content)
         {
-            XLWorkbook workbook = new XLWorkbook();
+            using XLWorkbook workbook = new XLWorkbook();
             // Count is passed to SaveBaseDefinition while items are processed, so its value at
             // each call is the running number of items seen so far. Row is set again in each
             // branch before any cell is written.
@@ -1213,9 +1213,8 @@ namespace Features_ImportExport_Excel
                 FeatureSymbologies fss = (FeatureSymbologies)Content.Item;
                 foreach (FeatureSymbology fs in fss.FeatureSymbology)
                 {
-                    // Here Count is incremented first and taken back when the item is null. Types
-                    // that match none of the branches below keep their increment, so they are
-                    // counted even though no row is written.
+                    // Here Count is incremented first and taken back when the item is null or its
+                    // type matches none of the branches below, so only exported rows are counted.
                     Count++;
                     if (fs.Item == null)
                     {
@@ -1408,6 +1407,10 @@ namespace Features_ImportExport_Excel
                                 }
                             }
                     }
+                    else
+                    {
+                        Count--;
+                    }
                 }
                 // Symbology sheets are sized and set to text format, then sorted by path and name.
                 // Column widths are not padded here.
@@ -1423,8 +1426,7 @@ namespace Features_ImportExport_Excel
             // SaveAs overwrites an existing file at FileName. It throws if the file is locked, for
             // example when it is open in Excel, and nothing is returned in that case.
             workbook.SaveAs(FileName);
-            // For definitions, the returned count excludes skipped and unrecognised items. For
-            // symbologies, it excludes only items with a null Item.
+            // The returned count excludes skipped and unrecognised items.
             return Count;
         }
     }

@@ -12,8 +12,8 @@ namespace Features_ImportExport_Excel
         /// <summary>
         /// Builds a ContentManagement tree from a workbook. The workbook's Comments property picks
         /// the branch: text starting "From Feature Definition" yields FeatureDefinitions, and text
-        /// starting "From Feature Symbology" yields FeatureSymbologies. With any other comment,
-        /// content.Item stays unset and only the version string is filled in.
+        /// starting "From Feature Symbology" yields FeatureSymbologies. With any other comment, or
+        /// none, content.Item stays unset and only the version string is filled in.
         /// </summary>
         public static ContentManagement ReadContentFromExcel (string ExcelFileName)
             {
@@ -28,9 +28,8 @@ namespace Features_ImportExport_Excel
                 using (XLWorkbook workBook = new XLWorkbook (fs))
                     {
                     // StartsWith is case-sensitive and culture-sensitive here, so the comment must
-                    // begin with exactly this text. A null Comments value would throw before
-                    // either branch runs.
-                    if (workBook.Properties.Comments.StartsWith ("From Feature Definition"))
+                    // begin with exactly this text. A null Comments value matches neither branch.
+                    if (workBook.Properties.Comments?.StartsWith ("From Feature Definition") == true)
                         {
                         IXLWorksheet pointWorkSheet = null;
                         IXLWorksheet linearWorkSheet = null;
@@ -1242,7 +1241,7 @@ namespace Features_ImportExport_Excel
                         definitions.FeatureDefinition = featureDefinitions.ToArray ();
                         content.Item = definitions;
                         }
-                    else if (workBook.Properties.Comments.StartsWith ("From Feature Symbology"))
+                    else if (workBook.Properties.Comments?.StartsWith ("From Feature Symbology") == true)
                         {
                         // The symbology branch recognises only five sheets. Any sheet that is
                         // absent is skipped, as in the definition branch.
