@@ -356,9 +356,7 @@ namespace Features_ImportExport_Excel
                         // its tag is not checked. An empty array leaves the cell blank.
                         if (pfd.TaggedFeatureSymbologyRef != null && pfd.TaggedFeatureSymbologyRef.Length > 0)
                         {
-                            // The "as" cast yields null if the element is not a FeatureRef, and
-                            // the featurePath access would then throw.
-                            pointWks.Cell(Row, 6).Value = (pfd.TaggedFeatureSymbologyRef[0] as FeatureRef).featurePath.CleanFeaturePath();
+                            pointWks.Cell(Row, 6).Value = pfd.TaggedFeatureSymbologyRef[0].featurePath.CleanFeaturePath();
                         }
                     }
                     else if (fd.ApplicationFeatureDefinitions.Item.GetType() == typeof(LinearFeatureDefinition))
@@ -378,11 +376,11 @@ namespace Features_ImportExport_Excel
                                 // one overwrites the earlier ones.
                                 if (tfr.tag.Contains("TagLinear"))
                                 {
-                                    linearWks.Cell(Row, 7).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    linearWks.Cell(Row, 7).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagProfile"))
                                 {
-                                    linearWks.Cell(Row, 8).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    linearWks.Cell(Row, 8).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                             }
                     }
@@ -397,11 +395,11 @@ namespace Features_ImportExport_Excel
                             {
                                 if (tfr.tag.Contains("TagLinear"))
                                 {
-                                    AlignmentWks.Cell(Row, 7).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    AlignmentWks.Cell(Row, 7).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagProfile"))
                                 {
-                                    AlignmentWks.Cell(Row, 8).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    AlignmentWks.Cell(Row, 8).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                             }
                     }
@@ -415,7 +413,7 @@ namespace Features_ImportExport_Excel
                             {
                                 if (tfr.tag.Contains("TagLinear"))
                                 {
-                                    SuperWks.Cell(Row, 6).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    SuperWks.Cell(Row, 6).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                             }
                         // Display Fill is written whether or not it is set; the gradient value is
@@ -646,12 +644,12 @@ namespace Features_ImportExport_Excel
                                 // Only the surface-tagged reference is exported for terrain.
                                 if (tfr.tag.Contains("TagSurface"))
                                 {
-                                    TerrainWks.Cell(Row, 6).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    TerrainWks.Cell(Row, 6).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                             }
                         // The numeric option value is turned into its VolumeOption name. An int
                         // that matches no member gives null and leaves the cell empty.
-                        TerrainWks.Cell(Row, 7).Value = Enum.GetName(typeof(VolumeOption), (int)tfd.TerrainObjectSettingsVolumeOption);
+                        TerrainWks.Cell(Row, 7).Value = Enum.GetName(typeof(VolumeOption), tfd.TerrainObjectSettingsVolumeOption);
                     }
                     else if (fd.ApplicationFeatureDefinitions.Item.GetType() == typeof(MeshFeatureDefinition))
                     {
@@ -663,7 +661,7 @@ namespace Features_ImportExport_Excel
                             {
                                 if (tfr.tag.Contains("TagSurface"))
                                 {
-                                    MeshWks.Cell(Row, 6).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    MeshWks.Cell(Row, 6).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                             }
                         if (mfd.FeatureSymbologyRef != null)
@@ -684,7 +682,7 @@ namespace Features_ImportExport_Excel
                             }
                         // This uses the same VolumeOption name lookup as Terrain. Its dropdown
                         // uses the longer Tools list, rows 1 to 9.
-                        MeshWks.Cell(Row, 7).Value = Enum.GetName(typeof(VolumeOption), (int)mfd.MeshObjectSettingsVolumeOption);
+                        MeshWks.Cell(Row, 7).Value = Enum.GetName(typeof(VolumeOption), mfd.MeshObjectSettingsVolumeOption);
                         MeshWks.Cell(Row, 8).Value = mfd.MeshObjectSettingsCutFactor;
                         MeshWks.Cell(Row, 9).Value = mfd.MeshObjectSettingsFillFactor;
                         MeshWks.Cell(Row, 10).Value = mfd.MeshObjectSettingsSplitMaterial;
@@ -706,11 +704,11 @@ namespace Features_ImportExport_Excel
                             {
                                 if (tfr.tag.Contains("TagLinear"))
                                 {
-                                    SurveyWks.Cell(Row, 10).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    SurveyWks.Cell(Row, 10).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagPoint"))
                                 {
-                                    SurveyWks.Cell(Row, 11).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    SurveyWks.Cell(Row, 11).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                             }
                     }
@@ -724,15 +722,15 @@ namespace Features_ImportExport_Excel
                             {
                                 if (tfr.tag.Contains("TagTrace"))
                                 {
-                                    TraceWks.Cell(Row, 6).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    TraceWks.Cell(Row, 6).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagPond"))
                                 {
-                                    TraceWks.Cell(Row, 7).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    TraceWks.Cell(Row, 7).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagLowPoint"))
                                 {
-                                    TraceWks.Cell(Row, 8).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    TraceWks.Cell(Row, 8).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                             }
                     }
@@ -747,27 +745,27 @@ namespace Features_ImportExport_Excel
                             {
                                 if (tfr.tag.Contains("TagSurface"))
                                 {
-                                    AqpWks.Cell(Row, 7).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    AqpWks.Cell(Row, 7).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagLinear"))
                                 {
-                                    AqpWks.Cell(Row, 8).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    AqpWks.Cell(Row, 8).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagLowRisk"))
                                 {
-                                    AqpWks.Cell(Row, 9).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    AqpWks.Cell(Row, 9).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagAcceptableRisk"))
                                 {
-                                    AqpWks.Cell(Row, 10).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    AqpWks.Cell(Row, 10).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagHighRisk"))
                                 {
-                                    AqpWks.Cell(Row, 11).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    AqpWks.Cell(Row, 11).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagUnacceptableRisk"))
                                 {
-                                    AqpWks.Cell(Row, 12).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    AqpWks.Cell(Row, 12).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                             }
                     }
@@ -831,7 +829,7 @@ namespace Features_ImportExport_Excel
                         {
                             if (tfd.TaggedFeatureSymbologyRef.Length > 0)
                             {
-                                worksheet.Cell(Row, 9).Value = (tfd.TaggedFeatureSymbologyRef[0] as FeatureRef).featurePath.CleanFeaturePath();
+                                worksheet.Cell(Row, 9).Value = tfd.TaggedFeatureSymbologyRef[0].featurePath.CleanFeaturePath();
                             }
                         }
                         worksheet.Cell(Row, 10).Value = tfd.ECBaseTurnout_LengthAlong;
@@ -946,7 +944,7 @@ namespace Features_ImportExport_Excel
                         {
                             if (tfd.TaggedFeatureSymbologyRef.Length > 0)
                             {
-                                worksheet.Cell(Row, 9).Value = (tfd.TaggedFeatureSymbologyRef[0] as FeatureRef).featurePath.CleanFeaturePath();
+                                worksheet.Cell(Row, 9).Value = tfd.TaggedFeatureSymbologyRef[0].featurePath.CleanFeaturePath();
                             }
                         }
                         worksheet.Cell(Row, 10).Value = tfd.ECBaseTurnout_LengthAlong;
@@ -1002,7 +1000,7 @@ namespace Features_ImportExport_Excel
                         // is not checked.
                         if (cfd.TaggedFeatureSymbologyRef != null && cfd.TaggedFeatureSymbologyRef.Length > 0)
                         {
-                            CantWks.Cell(Row, 6).Value = (cfd.TaggedFeatureSymbologyRef[0] as FeatureRef).featurePath.CleanFeaturePath();
+                            CantWks.Cell(Row, 6).Value = cfd.TaggedFeatureSymbologyRef[0].featurePath.CleanFeaturePath();
                         }
                     }
                     else if (fd.ApplicationFeatureDefinitions.Item.GetType() == typeof(SightVisibilitySectionFeatureDefinition))
@@ -1018,15 +1016,15 @@ namespace Features_ImportExport_Excel
                                 // references therefore land in their own columns.
                                 if (tfr.tag.Contains("TagDesiredLinear"))
                                 {
-                                    SightWks.Cell(Row, 6).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    SightWks.Cell(Row, 6).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagRelaxedLinear"))
                                 {
-                                    SightWks.Cell(Row, 7).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    SightWks.Cell(Row, 7).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                                 else if (tfr.tag.Contains("TagUnacceptableLinear"))
                                 {
-                                    SightWks.Cell(Row, 8).Value = ((FeatureRef)tfr).featurePath.CleanFeaturePath();
+                                    SightWks.Cell(Row, 8).Value = tfr.featurePath.CleanFeaturePath();
                                 }
                             }
                     }

@@ -975,10 +975,9 @@ namespace Features_ImportExport_Excel
                                     if (row.RowNumber () == 1)
                                         continue;
 
-                                    // Casting Value to object and calling ToString turns any cell
-                                    // into text. An empty cell gives "", which is the test for "no
-                                    // new turnout on this row".
-                                    if (((object)row.Cell (6).Value).ToString () != "")
+                                    // ToString turns any cell into text. An empty cell gives "",
+                                    // which is the test for "no new turnout on this row".
+                                    if (row.Cell (6).Value.ToString () != "")
                                         {
                                         // Before starting a new turnout, the pending one is
                                         // finished: its open branch takes the elements gathered so
@@ -1018,10 +1017,10 @@ namespace Features_ImportExport_Excel
                                             tfd.TaggedFeatureSymbologyRef = new TaggedFeatureRef[1];
                                             tfd.TaggedFeatureSymbologyRef[0] = Helper.CreateTaggedFeatureSymbologyRef (tagFeatureRef, TagType.TagType_HorizontalAlignment);
                                             }
-                                        tfd.ECBaseTurnout_Name = ((object)row.Cell (6).Value).ToString ();
-                                        tfd.ECBaseTurnout_Description = ((object)row.Cell (7).Value).ToString ();
-                                        tfd.ECBaseTurnout_BendingMethod = ((object)row.Cell (8).Value).ToString ();
-                                        tfd.ECBaseTurnout_LengthAlong = ((object)row.Cell (10).Value).ToString ();
+                                        tfd.ECBaseTurnout_Name = row.Cell (6).Value.ToString ();
+                                        tfd.ECBaseTurnout_Description = row.Cell (7).Value.ToString ();
+                                        tfd.ECBaseTurnout_BendingMethod = row.Cell (8).Value.ToString ();
+                                        tfd.ECBaseTurnout_LengthAlong = row.Cell (10).Value.ToString ();
                                         tfd.ECBaseTurnout_MininumBendingRadius = (decimal)TryToParseCellValue<decimal> (row.Cell (11).Value);
                                         tfd.ECBaseTurnout_MininumBendingRadiusSpecified = true;
                                         // ReadBaseDefinition is called after the turnout fields
@@ -1035,7 +1034,7 @@ namespace Features_ImportExport_Excel
 
                                     // Branch rows are ignored until a turnout has started (tfd !=
                                     // null), so branch data above the first named row is dropped.
-                                    if (((object)row.Cell (12).Value).ToString () != "" && tfd != null)
+                                    if (row.Cell (12).Value.ToString () != "" && tfd != null)
                                         {
                                         // A new branch closes the previous one with the elements
                                         // collected since it began.
@@ -1068,7 +1067,7 @@ namespace Features_ImportExport_Excel
 
                                     // Element rows before any branch are dropped, because
                                     // branchSetting is null then.
-                                    if (((object)row.Cell (23).Value).ToString () != "" && branchSetting != null)
+                                    if (row.Cell (23).Value.ToString () != "" && branchSetting != null)
                                         {
                                         Bentley_Civil__Model_Rail_ContentManagementECBaseTurnoutElementObjectSettings elementSetting = new Bentley_Civil__Model_Rail_ContentManagementECBaseTurnoutElementObjectSettings ();
                                         elementSetting.ECBaseTurnoutElementObjectSettings_Length = (decimal)TryToParseCellValue<decimal> (row.Cell (24).Value);
@@ -1131,7 +1130,7 @@ namespace Features_ImportExport_Excel
                                     // A non-empty column 6 closes the pending crossing and opens a
                                     // new one. The closing steps are the same as in the turnout
                                     // loop above.
-                                    if (((object)row.Cell (6).Value).ToString () != "")
+                                    if (row.Cell (6).Value.ToString () != "")
                                         {
                                         if (fd != null)
                                             {
@@ -1160,10 +1159,10 @@ namespace Features_ImportExport_Excel
                                             cfd.TaggedFeatureSymbologyRef = new TaggedFeatureRef[1];
                                             cfd.TaggedFeatureSymbologyRef[0] = Helper.CreateTaggedFeatureSymbologyRef (tagFeatureRef, TagType.TagType_HorizontalAlignment);
                                             }
-                                        cfd.ECBaseTurnout_Name = ((object)row.Cell (6).Value).ToString ();
-                                        cfd.ECBaseTurnout_Description = ((object)row.Cell (7).Value).ToString ();
-                                        cfd.ECBaseTurnout_BendingMethod = ((object)row.Cell (8).Value).ToString ();
-                                        cfd.ECBaseTurnout_LengthAlong = ((object)row.Cell (10).Value).ToString ();
+                                        cfd.ECBaseTurnout_Name = row.Cell (6).Value.ToString ();
+                                        cfd.ECBaseTurnout_Description = row.Cell (7).Value.ToString ();
+                                        cfd.ECBaseTurnout_BendingMethod = row.Cell (8).Value.ToString ();
+                                        cfd.ECBaseTurnout_LengthAlong = row.Cell (10).Value.ToString ();
                                         cfd.ECBaseTurnout_MininumBendingRadius = (decimal)TryToParseCellValue<decimal> (row.Cell (11).Value);
                                         cfd.ECBaseTurnout_MininumBendingRadiusSpecified = true;
                                         fd = ReadBaseDefinition (row);
@@ -1173,7 +1172,7 @@ namespace Features_ImportExport_Excel
                                     // Branch rows count only after a crossing has started. The
                                     // previous branch is closed with its elements before the new
                                     // one begins.
-                                    if (((object)row.Cell (12).Value).ToString () != "" && cfd != null)
+                                    if (row.Cell (12).Value.ToString () != "" && cfd != null)
                                         {
                                         if (branchSetting != null)
                                             {
@@ -1201,7 +1200,7 @@ namespace Features_ImportExport_Excel
                                         }
 
                                     // Element rows attach only when a branch is open.
-                                    if (((object)row.Cell (23).Value).ToString () != "" && branchSetting != null)
+                                    if (row.Cell (23).Value.ToString () != "" && branchSetting != null)
                                         {
                                         Bentley_Civil__Model_Rail_ContentManagementECBaseTurnoutElementObjectSettings elementSetting = new Bentley_Civil__Model_Rail_ContentManagementECBaseTurnoutElementObjectSettings ();
                                         elementSetting.ECBaseTurnoutElementObjectSettings_Length = (decimal)TryToParseCellValue<decimal> (row.Cell (24).Value);
