@@ -894,10 +894,10 @@ namespace Features_ImportExport_Excel
                     }
                     else if (fd.ApplicationFeatureDefinitions.Item.GetType() == typeof(CrossingFeatureDefinition))
                     {
-                        CrossingFeatureDefinition tfd = (CrossingFeatureDefinition)fd.ApplicationFeatureDefinitions.Item;
+                        CrossingFeatureDefinition cfd = (CrossingFeatureDefinition)fd.ApplicationFeatureDefinitions.Item;
                         // Crossings share the turnout property names and sheet layout, but their
                         // sheets are named Rail_Crossing_ plus the type.
-                        var name = "Rail_Crossing_" + tfd.ECBaseTurnout_Type;
+                        var name = "Rail_Crossing_" + cfd.ECBaseTurnout_Type;
                         IXLWorksheet worksheet = null;
                         try
                         {
@@ -937,22 +937,22 @@ namespace Features_ImportExport_Excel
                             worksheet.SheetView.FreezeRows(1);
                             Row = 2;
                         }
-                        worksheet.Cell(Row, 6).Value = tfd.ECBaseTurnout_Name;
-                        worksheet.Cell(Row, 7).Value = tfd.ECBaseTurnout_Description;
-                        worksheet.Cell(Row, 8).Value = tfd.ECBaseTurnout_BendingMethod;
-                        if (tfd.TaggedFeatureSymbologyRef != null)
+                        worksheet.Cell(Row, 6).Value = cfd.ECBaseTurnout_Name;
+                        worksheet.Cell(Row, 7).Value = cfd.ECBaseTurnout_Description;
+                        worksheet.Cell(Row, 8).Value = cfd.ECBaseTurnout_BendingMethod;
+                        if (cfd.TaggedFeatureSymbologyRef != null)
                         {
-                            if (tfd.TaggedFeatureSymbologyRef.Length > 0)
+                            if (cfd.TaggedFeatureSymbologyRef.Length > 0)
                             {
-                                worksheet.Cell(Row, 9).Value = tfd.TaggedFeatureSymbologyRef[0].featurePath.CleanFeaturePath();
+                                worksheet.Cell(Row, 9).Value = cfd.TaggedFeatureSymbologyRef[0].featurePath.CleanFeaturePath();
                             }
                         }
-                        worksheet.Cell(Row, 10).Value = tfd.ECBaseTurnout_LengthAlong;
-                        worksheet.Cell(Row, 11).Value = tfd.ECBaseTurnout_MininumBendingRadius;
-                        if (tfd.Bentley_Civil__Model_Rail_ContentManagementRailBaseTurnoutSettings__Branch != null)
+                        worksheet.Cell(Row, 10).Value = cfd.ECBaseTurnout_LengthAlong;
+                        worksheet.Cell(Row, 11).Value = cfd.ECBaseTurnout_MininumBendingRadius;
+                        if (cfd.Bentley_Civil__Model_Rail_ContentManagementRailBaseTurnoutSettings__Branch != null)
                         {
                             int i = -1;
-                            foreach (var branch in tfd.Bentley_Civil__Model_Rail_ContentManagementRailBaseTurnoutSettings__Branch)
+                            foreach (var branch in cfd.Bentley_Civil__Model_Rail_ContentManagementRailBaseTurnoutSettings__Branch)
                             {
                                 i++;
                                 worksheet.Cell(Row, 12).Value = "Branch(" + i + ")";
@@ -1353,11 +1353,11 @@ namespace Features_ImportExport_Excel
                     }
                     else if (fs.Item.GetType() == typeof(SurfaceFeatureSymbology))
                     {
-                        SurfaceFeatureSymbology pfs = (SurfaceFeatureSymbology)fs.Item;
+                        SurfaceFeatureSymbology sfs = (SurfaceFeatureSymbology)fs.Item;
                         Row = (surfaceWks.LastRowUsed()?.RowNumber() ?? 0) + 1;
                         SaveBaseSymbology(ref surfaceWks, Row, fs);
-                        if (pfs.ElementTemplateRef != null)
-                            foreach (FeatureRef fr in pfs.ElementTemplateRef)
+                        if (sfs.ElementTemplateRef != null)
+                            foreach (FeatureRef fr in sfs.ElementTemplateRef)
                             {
                                 if (fr.relationship.Contains("DefaultElementTemplate"))
                                 {
@@ -1374,8 +1374,8 @@ namespace Features_ImportExport_Excel
                             }
                         // For surfaces the annotation group comes last, in column 6, after the
                         // element templates in columns 3 to 5.
-                        if (pfs.AnnotationGroupReferenceRef != null)
-                            foreach (AnnotationGroupReferenceRef agf in pfs.AnnotationGroupReferenceRef)
+                        if (sfs.AnnotationGroupReferenceRef != null)
+                            foreach (AnnotationGroupReferenceRef agf in sfs.AnnotationGroupReferenceRef)
                             {
                                 if (agf.tag.Contains("SurfaceGeometryAspect_Annotation_Profile"))
                                 {
@@ -1385,11 +1385,11 @@ namespace Features_ImportExport_Excel
                     }
                     else if (fs.Item.GetType() == typeof(SolidFeatureSymbology))
                     {
-                        SolidFeatureSymbology pfs = (SolidFeatureSymbology)fs.Item;
+                        SolidFeatureSymbology sfs = (SolidFeatureSymbology)fs.Item;
                         Row = (solidWks.LastRowUsed()?.RowNumber() ?? 0) + 1;
                         SaveBaseSymbology(ref solidWks, Row, fs);
-                        if (pfs.ElementTemplateRef != null)
-                            foreach (FeatureRef fr in pfs.ElementTemplateRef)
+                        if (sfs.ElementTemplateRef != null)
+                            foreach (FeatureRef fr in sfs.ElementTemplateRef)
                             {
                                 if (fr.relationship.Contains("DefaultElementTemplate"))
                                 {

@@ -665,23 +665,21 @@ namespace Features_ImportExport_Excel
                                     continue;
                                     }
                                 FeatureDefinition featureDefinition = ReadBaseDefinition (row);
-                                // The variable name suggests a surface template, but it holds the
-                                // TerrainFeatureDefinition.
-                                TerrainFeatureDefinition surfaceTemplateFeatureDefinition = new TerrainFeatureDefinition ();
-                                surfaceTemplateFeatureDefinition.ApplicationObjectSettingsProviderName = "Terrain";
+                                TerrainFeatureDefinition terrainFeatureDefinition = new TerrainFeatureDefinition ();
+                                terrainFeatureDefinition.ApplicationObjectSettingsProviderName = "Terrain";
                                 string tagFeatureRef = ReadPathValue (row.Cell (6));
                                 if (!string.IsNullOrEmpty (tagFeatureRef))
                                     {
-                                    surfaceTemplateFeatureDefinition.TaggedFeatureSymbologyRef = new TaggedFeatureRef[1];
-                                    surfaceTemplateFeatureDefinition.TaggedFeatureSymbologyRef[0] = Helper.CreateTaggedFeatureSymbologyRef (tagFeatureRef, TagType.TagType_ComputedTerrainSurface);
+                                    terrainFeatureDefinition.TaggedFeatureSymbologyRef = new TaggedFeatureRef[1];
+                                    terrainFeatureDefinition.TaggedFeatureSymbologyRef[0] = Helper.CreateTaggedFeatureSymbologyRef (tagFeatureRef, TagType.TagType_ComputedTerrainSurface);
                                     }
-                                surfaceTemplateFeatureDefinition.TerrainObjectSettingsVolumeOptionSpecified = true;
+                                terrainFeatureDefinition.TerrainObjectSettingsVolumeOptionSpecified = true;
                                 // The cell is parsed as a VolumeOption enum and stored as its
                                 // underlying int. The double cast unboxes the enum first and then
                                 // converts it.
-                                surfaceTemplateFeatureDefinition.TerrainObjectSettingsVolumeOption = (int)(VolumeOption)TryToParseCellValue<VolumeOption> (row.Cell (7).Value);
+                                terrainFeatureDefinition.TerrainObjectSettingsVolumeOption = (int)(VolumeOption)TryToParseCellValue<VolumeOption> (row.Cell (7).Value);
                                 featureDefinition.ApplicationFeatureDefinitions = new ApplicationFeatureDefinitions ();
-                                featureDefinition.ApplicationFeatureDefinitions.Item = surfaceTemplateFeatureDefinition;
+                                featureDefinition.ApplicationFeatureDefinitions.Item = terrainFeatureDefinition;
                                 featureDefinitions.Add (featureDefinition);
                                 }
                             }
@@ -798,10 +796,9 @@ namespace Features_ImportExport_Excel
                                     continue;
                                     }
                                 FeatureDefinition featureDefinition = ReadBaseDefinition (row);
-                                // The variable is named after survey, but it holds the
-                                // SlopeTraceFeatureDefinition. Its provider name is "TraceSlope".
-                                SlopeTraceFeatureDefinition surveyFeatureDefinition = new SlopeTraceFeatureDefinition ();
-                                surveyFeatureDefinition.ApplicationObjectSettingsProviderName = "TraceSlope";
+                                // The provider name is "TraceSlope", unlike the sheet name "Slope Trace".
+                                SlopeTraceFeatureDefinition slopeTraceFeatureDefinition = new SlopeTraceFeatureDefinition ();
+                                slopeTraceFeatureDefinition.ApplicationObjectSettingsProviderName = "TraceSlope";
                                 List<TaggedFeatureRef> taggedFeatureRefs = new List<TaggedFeatureRef> ();
 
                                 string tagFeatureRef = ReadPathValue (row.Cell (6));
@@ -819,9 +816,9 @@ namespace Features_ImportExport_Excel
                                     {
                                     taggedFeatureRefs.Add (Helper.CreateTaggedFeatureSymbologyRef (tagFeatureRef, TagType.TagType_Symbologies_TraceEdgePoints));
                                     }
-                                surveyFeatureDefinition.TaggedFeatureSymbologyRef = taggedFeatureRefs.ToArray ();
+                                slopeTraceFeatureDefinition.TaggedFeatureSymbologyRef = taggedFeatureRefs.ToArray ();
                                 featureDefinition.ApplicationFeatureDefinitions = new ApplicationFeatureDefinitions ();
-                                featureDefinition.ApplicationFeatureDefinitions.Item = surveyFeatureDefinition;
+                                featureDefinition.ApplicationFeatureDefinitions.Item = slopeTraceFeatureDefinition;
                                 featureDefinitions.Add (featureDefinition);
                                 }
                             }

@@ -98,18 +98,18 @@ namespace Features_ImportExport_Excel
 
             if (typeof(T) == typeof(decimal))
             {
-                decimal retint = -1;
+                decimal retdecimal = -1;
                 //If its parsing a double, convert it to a decimal. This prevents an error that says "too many significant digits"
-                double testDob = -1;
+                double retdouble = -1;
                 // Text is parsed as a double first, then cast to decimal; decimal parsing is the
                 // fallback only when the double parse fails.
-                if (double.TryParse(Source.ToString().Trim(), out testDob))
+                if (double.TryParse(Source.ToString().Trim(), out retdouble))
                 {
-                    return (decimal)testDob;
+                    return (decimal)retdouble;
                 }
 
-                decimal.TryParse(Source.ToString().Trim(), out retint);
-                return retint;
+                decimal.TryParse(Source.ToString().Trim(), out retdecimal);
+                return retdecimal;
             }
 
             if (typeof(T) == typeof(VolumeOption))
