@@ -21,8 +21,7 @@ namespace Features_ImportExport_Excel
             if (featDefCurr.itemType != null)
             {
                 // Shows the "::::" separator as a backslash, so "A::::B" is displayed as "A\B".
-                string itemType_Display = featDefCurr.itemType.Replace("::::", "\\");
-                wsCurr.Cell(intRowCurr, 5).Value = itemType_Display;
+                wsCurr.Cell(intRowCurr, 5).Value = featDefCurr.itemType.Replace("::::", "\\");
             }
         }
         private static void SaveBaseSymbology(ref IXLWorksheet wsCurr, int intRowCurr, FeatureSymbology featSymbCurr)
