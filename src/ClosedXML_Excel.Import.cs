@@ -169,8 +169,8 @@ namespace Features_ImportExport_Excel
 
                         List<FeatureDefinition> featureDefinitions = new List<FeatureDefinition> ();
                         // count sums data rows, which are used rows minus the header row. It is
-                        // only accumulated in the code shown and never returned, so changes to it
-                        // do not affect the result.
+                        // only accumulated and never returned, so changes to it do not affect the
+                        // result.
                         int count = 0;
                         // Every plain sheet follows one layout. Row 1 is a header and is skipped,
                         // ReadBaseDefinition fills the common fields from the leading columns, and
@@ -751,7 +751,7 @@ namespace Features_ImportExport_Excel
                                 surveyFeatureDefinition.ApplicationObjectSettingsProviderName = "Survey";
                                 // The attribute type text has spaces replaced by underscores so it
                                 // matches TMAttributeTypeOption member names. For example, a
-                                // hypothetical cell "A B" would look up A_B. A blank cell gives a
+                                // cell "Soft Breakline" looks up Soft_Breakline. A blank cell gives a
                                 // null string here, and Replace on null throws; an unknown name
                                 // makes Enum.Parse throw.
                                 surveyFeatureDefinition.PROP_TMAttributeType = (int)Enum.Parse (typeof (TMAttributeTypeOption), ((string)TryToParseCellValue<string> (row.Cell (6).Value)).Replace (' ', '_'));
