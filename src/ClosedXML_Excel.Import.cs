@@ -751,8 +751,8 @@ namespace Features_ImportExport_Excel
                                 surveyFeatureDefinition.ApplicationObjectSettingsProviderName = "Survey";
                                 // The attribute type text has spaces replaced by underscores so it
                                 // matches TMAttributeTypeOption member names. For example, a
-                                // cell "Soft Breakline" looks up Soft_Breakline. A blank cell gives a
-                                // null string here, and Replace on null throws; an unknown name
+                                // cell "Soft Breakline" looks up Soft_Breakline. A blank cell gives
+                                // a null string here, and Replace on null throws; an unknown name
                                 // makes Enum.Parse throw.
                                 surveyFeatureDefinition.PROP_TMAttributeType = (int)Enum.Parse (typeof (TMAttributeTypeOption), ((string)TryToParseCellValue<string> (row.Cell (6).Value)).Replace (' ', '_'));
                                 // The type counts as specified only for values 0 through 14. Any
@@ -796,7 +796,8 @@ namespace Features_ImportExport_Excel
                                     continue;
                                     }
                                 FeatureDefinition featureDefinition = ReadBaseDefinition (row);
-                                // The provider name is "TraceSlope", unlike the sheet name "Slope Trace".
+                                // The provider name is "TraceSlope", unlike the sheet name "Slope
+                                // Trace".
                                 SlopeTraceFeatureDefinition slopeTraceFeatureDefinition = new SlopeTraceFeatureDefinition ();
                                 slopeTraceFeatureDefinition.ApplicationObjectSettingsProviderName = "TraceSlope";
                                 List<TaggedFeatureRef> taggedFeatureRefs = new List<TaggedFeatureRef> ();
